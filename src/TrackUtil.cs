@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Newtonsoft.Json;
-using VideoLibrary;
 
 namespace MusicPlayerUtils.Util
 {
