@@ -11,6 +11,10 @@ namespace MusicPlayerUtils.Util
 {
     public class TrackUtil
     {
+        /// <summary>
+        /// Address of the YouTube Data API v3 that getVideoId, getDurations and getDuration call.
+        /// </summary>
+        public static string YouTubeApiUrl = "https://www.googleapis.com/youtube/v3/";
 
         /// <summary>
         /// Generate a track duration for search sing spotify
@@ -32,7 +36,7 @@ namespace MusicPlayerUtils.Util
             }
 
 
-            string url_Durations = "https://www.googleapis.com/youtube/v3/videos?id="+ commaVideoIds + "&key=YOUR_API_KEY&part=contentDetails";
+            string url_Durations = YouTubeApiUrl + "videos?id="+ commaVideoIds + "&key=YOUR_API_KEY&part=contentDetails";
 
             string jsonDurations = null;
 
@@ -110,7 +114,7 @@ namespace MusicPlayerUtils.Util
         {
 
             string duration = null;
-            string url_Durations = "https://www.googleapis.com/youtube/v3/videos?id=" + id + "&key=YOUR_API_KEY&part=contentDetails";
+            string url_Durations = YouTubeApiUrl + "videos?id=" + id + "&key=YOUR_API_KEY&part=contentDetails";
 
             string jsonDurations = null;
 
@@ -367,7 +371,7 @@ namespace MusicPlayerUtils.Util
         public static string getVideoId(string artistName, string albumName, string trackName)
         {
 
-            string url = "https://www.googleapis.com/youtube/v3/search?part=snippet&key=YOUR_API_KEY&q=";
+            string url = YouTubeApiUrl + "search?part=snippet&key=YOUR_API_KEY&q=";
 
 
             // The query is "artist - track", escaped for use in the URL.
