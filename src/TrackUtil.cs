@@ -68,23 +68,21 @@ namespace MusicPlayerUtils.Util
                     dynamic items_durations = val_durations.items;
 
 
-                    int k = 0;
                     if (items_durations != null)
                     {
                         foreach (dynamic itm_duratrions in items_durations)
                         {
 
-                            // Durations are matched to results by position, not by id. This relies
-                            // on the response listing videos in the same order as the requested
-                            // ids. If there are more items than results, the index throws and the
-                            // empty catch keeps the durations already set.
-                            ResultBean videoResult_dura = videoBean[k];
+                            // Durations are matched to results by the id each item carries, as the
+                            // response leaves out unknown or removed videos. A result whose video
+                            // is left out keeps its Time.
+                            string itemId = itm_duratrions.id;
 
                             // This is the duration text exactly as the API returns it, ISO 8601
                             // such as "PT4M13S", not a FormatTime string.
-                            videoResult_dura.Time =  itm_duratrions.contentDetails.duration;
+                            foreach (ResultBean videoResult_dura in videoBean.Where(r => r.Id == itemId))
+                                videoResult_dura.Time =  itm_duratrions.contentDetails.duration;
 
-                            k++;
 
 
 

@@ -52,10 +52,11 @@ public class WebJobsTests : IClassFixture<StandInFixture>
     }
 
     [Fact]
-    public void GetDurations_FillsTimeInOrder_GetDurationGivesOneOrNull()
+    public void GetDurations_FillsTimeById_GetDurationGivesOneOrNull()
     {
-        var videos = new BindingList<ResultBean> { new ResultBean { Id = "vidHarbourLights" }, new ResultBean { Id = "vidBlueHarbour" } };
-        Assert.Equal(new[] { "PT3M7S", "PT4M13S" }, TrackUtil.getDurations(videos).Select(v => v.Time));
+        // The response leaves the unknown id out, so later durations must not shift onto it.
+        var videos = new BindingList<ResultBean> { new ResultBean { Id = "vidHarbourLights" }, new ResultBean { Id = "unknown" }, new ResultBean { Id = "vidBlueHarbour" } };
+        Assert.Equal(new[] { "PT3M7S", null, "PT4M13S" }, TrackUtil.getDurations(videos).Select(v => v.Time));
         Assert.Equal("PT4M13S", TrackUtil.getDuration("vidBlueHarbour"));
         Assert.Null(TrackUtil.getDuration("unknown"));
     }
