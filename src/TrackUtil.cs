@@ -508,7 +508,7 @@ namespace MusicPlayerUtils.Util
                         // previous-tag-size. This is data size + 11, so the next ReadByte lands on
                         // the next tag type. Example: size 100 skips 111 bytes.
                         long length = ReadNext3Bytes(br) + 11;
-                        br.BaseStream.Position += length;
+                        br.ReadBytes((int)length);
                         tagType = br.ReadByte();
                     }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using MusicPlayerUtils.Util;
 using Xunit;
@@ -29,6 +30,12 @@ public class OfflineJobsTests
             8, 0, 0, 4, 0, 0, 0, 0, 0, 0, 0, 0xAF, 1, 2, 3, 0, 0, 0, 15, // audio tag, 4 data bytes
         };
         Assert.Equal(new byte[] { 1, 2, 3 }, TrackUtil.ExtractAudio2(Flv(5, tags)));
+        // A stream that can't seek, such as a download or a gzip'd file, must give the same audio.
+        var packed = new MemoryStream();
+        using (var gzip = new GZipStream(packed, CompressionMode.Compress, true))
+            Flv(5, tags).CopyTo(gzip);
+        packed.Position = 0;
+        Assert.Equal(new byte[] { 1, 2, 3 }, TrackUtil.ExtractAudio2(new GZipStream(packed, CompressionMode.Decompress)));
     }
 
     [Fact]
