@@ -42,8 +42,8 @@ namespace MusicPlayerUtils.Util
 
             try
             {
-                WebClient webClient2 = new WebClient();
-                jsonDurations = webClient2.DownloadString(url_Durations);
+                WebClient webClient = new WebClient();
+                jsonDurations = webClient.DownloadString(url_Durations);
 
             }
             catch (Exception ex)
@@ -70,18 +70,18 @@ namespace MusicPlayerUtils.Util
 
                     if (items_durations != null)
                     {
-                        foreach (dynamic itm_duratrions in items_durations)
+                        foreach (dynamic itm_duration in items_durations)
                         {
 
                             // Durations are matched to results by the id each item carries, as the
                             // response leaves out unknown or removed videos. A result whose video
                             // is left out keeps its Time.
-                            string itemId = itm_duratrions.id;
+                            string itemId = itm_duration.id;
 
                             // This is the duration text exactly as the API returns it, ISO 8601
                             // such as "PT4M13S", not a FormatTime string.
                             foreach (ResultBean videoResult_dura in videoBean.Where(r => r.Id == itemId))
-                                videoResult_dura.Time =  itm_duratrions.contentDetails.duration;
+                                videoResult_dura.Time =  itm_duration.contentDetails.duration;
 
 
 
@@ -118,8 +118,8 @@ namespace MusicPlayerUtils.Util
 
             try
             {
-                WebClient webClient2 = new WebClient();
-                jsonDurations = webClient2.DownloadString(url_Durations);
+                WebClient webClient = new WebClient();
+                jsonDurations = webClient.DownloadString(url_Durations);
 
             }
             catch (Exception ex)
@@ -146,12 +146,12 @@ namespace MusicPlayerUtils.Util
 
                     if (items_durations != null)
                     {
-                        foreach (dynamic itm_duratrions in items_durations)
+                        foreach (dynamic itm_duration in items_durations)
                         {
                            
                             // Only the first item is used. The result stays null if the response
                             // has no items or parsing fails.
-                            duration =  itm_duratrions.contentDetails.duration;
+                            duration =  itm_duration.contentDetails.duration;
 
                            
                             break;
@@ -214,12 +214,12 @@ namespace MusicPlayerUtils.Util
         /// <returns>List of Song Objects containing information</returns>
         public static BindingList<ResultBean> searchSpotify(string url)
         {
-            string serchContent = null;
+            string searchContent = null;
 
             try
             {
                 WebClient wc = new WebClient();
-                serchContent = wc.DownloadString(url);
+                searchContent = wc.DownloadString(url);
             }
             catch (Exception ex)
             {
@@ -228,11 +228,11 @@ namespace MusicPlayerUtils.Util
 
             }
 
-            if (serchContent != null)
+            if (searchContent != null)
             {
 
                 //Generate Json object with search content
-                dynamic json_searchContent = JsonConvert.DeserializeObject(serchContent);
+                dynamic json_searchContent = JsonConvert.DeserializeObject(searchContent);
 
 
 
@@ -381,8 +381,8 @@ namespace MusicPlayerUtils.Util
 
             try
             {
-                WebClient webClient2 = new WebClient();
-                downloadVideoUrls = webClient2.DownloadString(url);
+                WebClient webClient = new WebClient();
+                downloadVideoUrls = webClient.DownloadString(url);
 
             }
             catch (Exception ex)
@@ -401,12 +401,12 @@ namespace MusicPlayerUtils.Util
                     dynamic json_getIndividualVideoUrls = JsonConvert.DeserializeObject(downloadVideoUrls);
 
                     dynamic items_individualVideoUrl = json_getIndividualVideoUrls.items;
-                    foreach (dynamic itm_2_indi in items_individualVideoUrl)
+                    foreach (dynamic itm_result in items_individualVideoUrl)
                     {
 
 
                         // Dowload only and only the videos [not the playlists and other Media]
-                        var url_kind_type = (string)itm_2_indi.id.kind;
+                        var url_kind_type = (string)itm_result.id.kind;
 
 
 
@@ -416,7 +416,7 @@ namespace MusicPlayerUtils.Util
                         {
 
 
-                            var videoId = (string)itm_2_indi.id.videoId;
+                            var videoId = (string)itm_result.id.videoId;
 
 
 
