@@ -236,7 +236,6 @@ namespace MusicPlayerUtils.Util
 
 
 
-                dynamic total = json_searchContent.total;
 
 
 
@@ -281,7 +280,7 @@ namespace MusicPlayerUtils.Util
                                 itemResult.Time_ms = itm.duration_ms;
 
                                 // Parse time in duration_ms 
-                                itemResult.Time = FormatTimeMS(double.Parse(itemResult.Time_ms.ToString()));
+                                itemResult.Time = FormatTimeMS(itemResult.Time_ms);
 
                                 // Get track's Artist Name
                                 itemResult.Artist_Name = itm.artists[0].name;
@@ -416,11 +415,7 @@ namespace MusicPlayerUtils.Util
                         {
 
 
-                            var videoId = (string)itm_result.id.videoId;
-
-
-
-                            return videoId;
+                            return (string)itm_result.id.videoId;
 
 
 
@@ -543,7 +538,7 @@ namespace MusicPlayerUtils.Util
             {
                 // This is big-endian, as FLV uses. Example: 0x00 0x01 0x02 gives 258. The largest
                 // value is 16,777,215.
-                return Math.Abs(((reader.ReadByte() & 0xff) * 65536) + ((reader.ReadByte() & 0xff) * 256) + ((reader.ReadByte() & 0xff)));
+                return (reader.ReadByte() * 65536) + (reader.ReadByte() * 256) + reader.ReadByte();
             }
             catch
             {
