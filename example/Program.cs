@@ -1,4 +1,4 @@
-// The library's one short example: calls every job of TrackUtil, as a music player would.
+// The library's one short example: uses every call of TrackUtil, as a music player would.
 // Arguments: a Spotify search URL, the YouTube API address, and optionally an FLV file and an output file.
 using System;
 using System.ComponentModel;

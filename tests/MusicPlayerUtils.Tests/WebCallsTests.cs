@@ -26,11 +26,11 @@ public class StandInFixture : IDisposable
     public void Dispose() => server.Dispose();
 }
 
-public class WebJobsTests : IClassFixture<StandInFixture>
+public class WebCallsTests : IClassFixture<StandInFixture>
 {
     readonly string url;
 
-    public WebJobsTests(StandInFixture standIn) => url = standIn.Url;
+    public WebCallsTests(StandInFixture standIn) => url = standIn.Url;
 
     [Fact]
     public void SearchSpotify_ReturnsMatchingTracksAndSkipsOneWithNoArtist()

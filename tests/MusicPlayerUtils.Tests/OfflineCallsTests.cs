@@ -4,7 +4,7 @@ using System.Linq;
 using MusicPlayerUtils.Util;
 using Xunit;
 
-public class OfflineJobsTests
+public class OfflineCallsTests
 {
     [Theory]
     [InlineData(45, false, "00:45")]
